@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Diagnostics;
 using System.IO;
 
-namespace Logger
+namespace VelnoDor.Utilities
 {
     public enum MessageType
     {
