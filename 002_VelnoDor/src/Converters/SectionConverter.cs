@@ -10,7 +10,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
 using System.Text.RegularExpressions;
 using VelnoDor.Utilities;
-using VelnoDor.Model;
 using System.ComponentModel;
 using System.Windows.Threading;
 using System.IO;
