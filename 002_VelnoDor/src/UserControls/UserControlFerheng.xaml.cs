@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Threading;
 
 namespace VelnoDor.UserControls
 {
@@ -46,14 +48,17 @@ namespace VelnoDor.UserControls
 
         /// <summary>
         /// The entry gets the height of the content area, less the list's share in the Vertical
-        /// layout, and scrolls within it.
+        /// layout, and scrolls within it. Measured after the pending layout, so that a layout or
+        /// split changed after this call is taken into account.
         /// </summary>
         public void UpdateMaxHeight()
         {
-            gridContent.UpdateLayout();
-            var room = gridContent.ActualHeight;
-            if (Config.Orientation == Orientation.Vertical) room -= rowList.ActualHeight + gridSplitter.ActualHeight;
-            scrollViewerEntry.MaxHeight = Math.Max(room, 0);
+            Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(() =>
+            {
+                var room = gridContent.ActualHeight;
+                if (Config.Orientation == Orientation.Vertical) room -= rowList.ActualHeight + gridSplitter.ActualHeight;
+                scrollViewerEntry.MaxHeight = Math.Max(room, 0);
+            }));
         }
 
         /// <summary>
@@ -84,7 +89,8 @@ namespace VelnoDor.UserControls
                 words = Ferheng.SavedSearches[text.ToLower()];
             else
                 words = Ferheng.Filter(text);
-            // FilterbyWordAndDef has nothing to search for in an empty text.
+            // ShowFavList shows any list of words. FilterbyWordAndDef has nothing to search for in
+            // an empty text.
             ShowFavList((words ?? Ferheng.Filter(text)).ToList());
         }
 
@@ -174,6 +180,11 @@ namespace VelnoDor.UserControls
         }
 
         private void UserControl_SizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            UpdateMaxHeight();
+        }
+
+        private void gridSplitter_DragCompleted(object sender, DragCompletedEventArgs e)
         {
             UpdateMaxHeight();
         }
