@@ -118,8 +118,8 @@ namespace VelnoDor.Utilities
                             MessageText += sf.GetMethod().Name + " | " + sf.GetFileLineNumber() + " | ";
                             MessageText += strComment + "|";
                             MessageText += strExceptionMessage + "|";
-                            // Keeps a multi-line trace on one log line.
-                            MessageText += strExceptionTrace.Replace("\r\n", " ");
+                            // Keeps a multi-line trace on one log line. A null trace is left empty.
+                            MessageText += (strExceptionTrace ?? "").Replace("\r\n", " ");
 
                             // Lines are buffered until a write succeeds. If the file write throws,
                             // the text stays here and is written with the next successful call.
@@ -162,10 +162,12 @@ namespace VelnoDor.Utilities
                                 fs.Close();
                             }
 
-                            var LogWriter = new StreamWriter(FilePath + "\\" + strLogFileName, true);
-                            LogWriter.WriteLine(strOldMessages);
+                            // Closed even when the write throws, so the file is not left open.
+                            using (var LogWriter = new StreamWriter(FilePath + "\\" + strLogFileName, true))
+                            {
+                                LogWriter.WriteLine(strOldMessages);
+                            }
                             strOldMessages = "";
-                            LogWriter.Close();
                             nRowCount++;
 
                         }
