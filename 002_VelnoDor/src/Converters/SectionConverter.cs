@@ -284,11 +284,12 @@ namespace VelnoDor.Converters
                     // and "ç" is turned into "%" before the request.
                     string uri = "https://upload.wikimedia.org/wikipedia/commons/" + link.Replace("Ⓓ", "").Replace("ç", "%").Trim();
                     HttpWebRequest req = (HttpWebRequest)WebRequest.Create(uri);
-                    HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
-                    Stream stream = resp.GetResponseStream();
-                    // The HTTP response stream is decoded from Ogg on the fly and handed to
-                    // SoundPlayer as its source.
-                    SoundPlayer player = new System.Media.SoundPlayer(new OggDecodeStream(stream));
+                    SoundPlayer player;
+                    // OggDecodeStream decodes the whole HTTP response stream at once, so the
+                    // response is closed before its decoded audio is handed to SoundPlayer.
+                    using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
+                    using (Stream stream = resp.GetResponseStream())
+                        player = new System.Media.SoundPlayer(new OggDecodeStream(stream));
                     player.LoadCompleted += Player_LoadCompleted1;
                     player.Tag = button;
                     player.LoadAsync();
@@ -296,7 +297,8 @@ namespace VelnoDor.Converters
                 }
                 catch (Exception err)
                 {
-
+                    // Ends as a failed load does: the play icon comes back and the error is shown.
+                    Player_LoadCompleted1(new SoundPlayer() { Tag = button }, new AsyncCompletedEventArgs(err, false, null));
                 }
             });
             runner.SetApartmentState(ApartmentState.STA);
@@ -305,18 +307,29 @@ namespace VelnoDor.Converters
 
         /// <summary>
         /// PlaySync blocks until playback ends. Only after that is the play icon restored,
-        /// marshalled to the UI thread because the button belongs to it.
+        /// marshalled to the UI thread because the button belongs to it. A failed load is not
+        /// played; its error, or one from PlaySync, is shown there instead of ending the program.
         /// </summary>
         private void Player_LoadCompleted1(object sender, AsyncCompletedEventArgs e)
         {
             SoundPlayer player = sender as SoundPlayer;
-            player.PlaySync();
+            Exception error = e.Error;
+            try
+            {
+                if (error == null) player.PlaySync();
+            }
+            catch (Exception err)
+            {
+                error = err;
+            }
 
             System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
             {
                 Button button = player.Tag as Button;
                 button.Content = new Image() { Stretch = System.Windows.Media.Stretch.Fill, Source = new BitmapImage(new Uri("pack://application:,,,/VelnoDor;component/Images/play.png")), VerticalAlignment=VerticalAlignment.Center };
+                if (error != null) MessageBox.Show(error.Message, "VelnoDor");
             }));
+            player.Dispose();
         }
 
         private void Player_StreamChanged(object sender, EventArgs e)
