@@ -770,9 +770,9 @@ namespace VelnoDor
 
         /// <summary>
         /// Returns a Kurdish status message for the caller to show; it does not throw for a null
-        /// word. Matching is by Word text only, and only the first match is removed. The file is
-        /// then rewritten from the in-memory list, so the list, not the file, decides what is
-        /// saved.
+        /// word. Matching is by Word text only, and only the first match is removed. A word that
+        /// is not in the list is reported and nothing is written. Otherwise the file is then
+        /// rewritten from the in-memory list, so the list, not the file, decides what is saved.
         /// </summary>
         internal static string RemoveFromFavorits(FerhengWord ferhengWord)
         {
@@ -781,8 +781,9 @@ namespace VelnoDor
             // left as it is.
             if (FavList == null) return "Lîsteya favoriyan vala ye";
             var ferhengFind = FavList.Where(w => w.Word == ferhengWord.Word).FirstOrDefault();
-            if(ferhengFind!=null)
-                FavList.Remove(ferhengFind);
+            if(ferhengFind==null)
+                return "'" + ferhengWord.Word + "' di lîsteya favoriyan de tune ye";
+            FavList.Remove(ferhengFind);
 
             var path = strdirectory + "\\Favs.xml";
             XDocument xDoc = null;
@@ -957,7 +958,7 @@ namespace VelnoDor
         /// <summary>
         /// Every dictionary control is registered in userControlferhengs so ToMainControl() can
         /// find it by name later. The newest one becomes current. A failure in the constructor is
-        /// swallowed and leaves the current selection unchanged.
+        /// shown and the program shuts down, since without a dictionary control nothing can work.
         /// </summary>
         private void AddFerhengControl(string name)
         {
@@ -972,6 +973,8 @@ namespace VelnoDor
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "VelnoDor");
+                Application.Current.Shutdown();
             }
         }
 
@@ -1125,7 +1128,7 @@ namespace VelnoDor
             }
             catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message, "VelnoDor");
             }
         }
 

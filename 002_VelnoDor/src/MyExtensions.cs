@@ -23,9 +23,8 @@ namespace VelnoDor
                 a,
                 b
             });
-            // Only the filter text is lowercased; Word is compared as stored, so entries with
-            // capitals match only if the filter has none at those positions.
-            words = wordsAndLetter.Where(a => a.b.Word.Contains(textToFilterLower)).Select(a => a.b);
+            // Word and filter are both compared lowercased.
+            words = wordsAndLetter.Where(a => a.b.Word.ToLower().Contains(textToFilterLower)).Select(a => a.b);
             return words;
         }
         internal static IEnumerable<FerhengWord> Filter(this Ferheng ferheng, string filter)
