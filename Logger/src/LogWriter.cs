@@ -163,9 +163,9 @@ namespace VelnoDor.Utilities
                             }
 
                             // Closed even when the write throws, so the file is not left open.
-                            using (var LogWriter = new StreamWriter(FilePath + "\\" + strLogFileName, true))
+                            using (var streamWriter = new StreamWriter(FilePath + "\\" + strLogFileName, true))
                             {
-                                LogWriter.WriteLine(strOldMessages);
+                                streamWriter.WriteLine(strOldMessages);
                             }
                             strOldMessages = "";
                             nRowCount++;
