@@ -76,10 +76,7 @@ namespace VelnoDor
             // that happens to contain a later code string is therefore rewritten a second time.
             foreach (var item in encoderList)
             {
-                var key = item.Key;
-                // Values are already strings; ToString only yields the same two-character code.
-                var val = item.Value.ToString();
-                newDef = newDef.Replace(val, key);
+                newDef = newDef.Replace(item.Value, item.Key);
             }
             
             // Applied to the whole result, including expanded text. For example, "a,b+c:d" becomes
@@ -890,18 +887,15 @@ namespace VelnoDor
             if (!File.Exists(path)) return;
             var xDoc = XDocument.Load(path);
             if (xDoc == null) return;
-            var xConfig = xDoc.Element("FavList");
-            if (xConfig == null) return;
-            if (xConfig != null)
-            {
-                FavList = xConfig.Elements("Word").Select(w =>
+            var xFavList = xDoc.Element("FavList");
+            if (xFavList == null) return;
+            FavList = xFavList.Elements("Word").Select(w =>
 
-                new FerhengWord()
-                {
-                    Word = w.Attribute("Name") != null ? w.Attribute("Name").Value : ""
-                }
-                ).ToList();
+            new FerhengWord()
+            {
+                Word = w.Attribute("Name") != null ? w.Attribute("Name").Value : ""
             }
+            ).ToList();
         }
 
         /// <summary>
@@ -950,7 +944,7 @@ namespace VelnoDor
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -1091,7 +1085,7 @@ namespace VelnoDor
                 }
                 xDoc.Save(path);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
