@@ -51,7 +51,7 @@ namespace VelnoDor.Converters
                     
                 // values[2] must be present. If it contains "bin", the section caption is drawn as
                 // a link instead of an underlined heading.
-                string caret = values[2] as string;
+                string tags = values[2] as string;
                 // Sections are separated by "|". Blank sections are skipped, so a string with only
                 // separators and whitespace gives an empty list, not null.
                 string[] Sections = content.Split(new[] { "|" }, StringSplitOptions.None);
@@ -76,7 +76,7 @@ namespace VelnoDor.Converters
                     string[] itemsPerSection = section.Split(new[] { "\n" }, StringSplitOptions.None);
                     int count = 1;
                     string caption = "";
-                    bool isCapt=false;
+                    bool isLinkableSection=false;
                     string prevCap = "";
                     for (int itemindex = 0; itemindex < itemsPerSection.Count(); itemindex++)
                     {
@@ -86,7 +86,7 @@ namespace VelnoDor.Converters
                         if (itemindex == 0)
                         {
                             caption = itemsPerSection[itemindex];
-                            if (caret.ToLower().Contains("bin"))
+                            if (tags.ToLower().Contains("bin"))
                             {
                                 Hyperlink link = GetHyperLink(caption);
                                 paragraph.Inlines.Add(link);
@@ -96,7 +96,7 @@ namespace VelnoDor.Converters
                                 Run newRun = new Run(caption) { FontWeight = FontWeights.ExtraBold, FontSize = 15.0 };
                                 paragraph.Inlines.Add(new Underline(newRun));
                             }
-                            isCapt = IsLinkableSection(caption);
+                            isLinkableSection = IsLinkableSection(caption);
                             count = 1;
                         }
                         else if (prevCap.ToLower().Contains("binihêre"))
@@ -104,7 +104,7 @@ namespace VelnoDor.Converters
                             Hyperlink link = GetHyperLink(itemsPerSection[itemindex].Trim());
                             paragraph.Inlines.Add(link);
                         }
-                        else if (!isCapt)
+                        else if (!isLinkableSection)
                         {
                             if (caption.ToLower().Contains("gotin") || caption.ToLower().Contains("xwendin"))
                             {
@@ -112,7 +112,6 @@ namespace VelnoDor.Converters
                                 // Other lines under a pronunciation caption stay plain text.
                                 if (itemsPerSection[itemindex].Contains(".ogg") || itemsPerSection[itemindex].Contains(".ogc") || itemsPerSection[itemindex].Contains(".ogx"))
                                 {
-                                    Run run = new Run(itemsPerSection[itemindex].Trim());
                                     // The text before the first ":" is the file path and the text
                                     // after it is shown beside the button. For example
                                     // "a/ab/X.ogg: [x]" gives the link "a/ab/X.ogg" and the label
@@ -207,7 +206,7 @@ namespace VelnoDor.Converters
                                 // Single punctuation marks stay plain text. In translation
                                 // sections, words become links only when the language is one of
                                 // the listed names. Every other language is rendered plain.
-                                if (word.Length == 1 && Char.IsPunctuation(word[0]) || word.ToString() == "+" || (i < semicolonIndex || (blGotSemicolon == true  && !(languageKind == "almanî" || languageKind == "îngîlîzî" || languageKind == "înglîzî" || languageKind == "farisî" || languageKind == "tirkî"))))
+                                if (word.Length == 1 && Char.IsPunctuation(word[0]) || word == "+" || (i < semicolonIndex || (blGotSemicolon == true  && !(languageKind == "almanî" || languageKind == "îngîlîzî" || languageKind == "înglîzî" || languageKind == "farisî" || languageKind == "tirkî"))))
                                 {
                                     Run newRun = new Run(word);
                                     paragraph.Inlines.Add(newRun);
@@ -256,7 +255,7 @@ namespace VelnoDor.Converters
 
                 return richTextBoxList;
             }
-            catch (Exception err)
+            catch (Exception)
             {
                 return null;
             }
@@ -371,8 +370,7 @@ namespace VelnoDor.Converters
         /// </summary>
         private bool IsLinkable(string strsubspan)
         {
-            string[] words = new string[] { };
-            words = strsubspan.Split(new[] { " " }, StringSplitOptions.None);
+            string[] words = strsubspan.Split(new[] { " " }, StringSplitOptions.None);
             bool linkable = false;
             if (words.Length == 1)
             {
