@@ -15,16 +15,11 @@ namespace VelnoDor
             var textToFilterLower = textToFilter.Trim().ToLower();
             if (textToFilterLower == "")
             {
-                words = ferheng.Letters.SelectMany(l => l.Words, (l, b) => b);
+                words = ferheng.Letters.SelectMany(l => l.Words);
                 return words;
             }
-            var wordsAndLetter = ferheng.Letters.SelectMany(a => a.Words, (a, b) => new
-            {
-                a,
-                b
-            });
             // Word and filter are both compared lowercased.
-            words = wordsAndLetter.Where(a => a.b.Word.ToLower().Contains(textToFilterLower)).Select(a => a.b);
+            words = ferheng.Letters.SelectMany(l => l.Words).Where(w => w.Word.ToLower().Contains(textToFilterLower));
             return words;
         }
         internal static IEnumerable<FerhengWord> Filter(this Ferheng ferheng, string filter)
@@ -38,14 +33,13 @@ namespace VelnoDor
             filter = filter.ToLower();
             // Only the first character picks the letter bucket, so a filter like "ab" searches
             // only words listed under "a", even if Word itself starts differently.
-            string ch = filter.ToLower().Trim().FirstOrDefault().ToString();
+            string ch = filter.Trim().FirstOrDefault().ToString();
             // SelectLetter already sets SelectedLetter on a hit; this assignment also clears it to
             // null when no letter matches.
             ferheng.SelectedLetter = ferheng.SelectLetter(ch);
             if (ferheng.SelectedLetter == null) return new List<FerhengWord>();
             if (ferheng.SelectedLetter.Words == null) return new List<FerhengWord>();
-            IEnumerable<FerhengWord> items;
-            items = ferheng.SelectedLetter.Words.Where(a => a.Word.ToLower().StartsWith(filter));
+            var items = ferheng.SelectedLetter.Words.Where(a => a.Word.ToLower().StartsWith(filter));
             // The query is stored unevaluated, so a saved search reflects the letter's word list
             // at the time it is enumerated, not when it was saved. A repeated filter keeps its
             // first entry.
@@ -62,25 +56,15 @@ namespace VelnoDor
             IEnumerable<FerhengWord> items= null;
             // The "bi deng" tag text switches to entries whose definition mentions an ".ogg" file,
             // that is, entries with an audio recording.
-            if (filter.ToLower().Contains("bi deng"))
+            if (filterwlower.Contains("bi deng"))
             {
-                items = ferheng.Letters.SelectMany(a => a.Words, (a, b) => new
-                {
-                    a,
-                    b
-                })// Project the initial type into a new
-                .Where(a => a.b.Definition != null && a.b.Definition.ToLower().Contains(".ogg"))
-                .Select(a => a.b);
+                items = ferheng.Letters.SelectMany(l => l.Words)
+                .Where(w => w.Definition != null && w.Definition.ToLower().Contains(".ogg"));
             }
                 else
             {
-                items = ferheng.Letters.SelectMany(a => a.Words, (a, b) => new
-                {
-                    a,
-                    b
-                })// Project the initial type into a new
-                .Where(a => a.b.Tags.ToLower().Contains(filterwlower))
-                .Select(a => a.b);
+                items = ferheng.Letters.SelectMany(l => l.Words)
+                .Where(w => w.Tags.ToLower().Contains(filterwlower));
 
             }
             return items;
@@ -91,14 +75,8 @@ namespace VelnoDor
             if (ferheng == null) return null;
             if (ferheng.Letters == null) return null;
             var filterwlower = filter.ToLower();
-            IEnumerable<FerhengWord> items;
-                items = ferheng.Letters.SelectMany(a => a.Words, (a, b) => new
-                {
-                    a,
-                    b
-                })// Project the initial type into a new
-                .Where(a => a.b.Word.ToLower().Contains(filterwlower)||(a.b.Definition!=null && a.b.Definition.ToLower().Contains(filterwlower)))
-                .Select(a => a.b);
+            var items = ferheng.Letters.SelectMany(l => l.Words)
+                .Where(w => w.Word.ToLower().Contains(filterwlower)||(w.Definition!=null && w.Definition.ToLower().Contains(filterwlower)));
             return items;
         }
         public static IEnumerable<FerhengWord> FilterExact(this FerhengLetter ferhengletter, string text)
